@@ -64,14 +64,8 @@ public class iTween : MonoBehaviour
         }
     }
 
-    /// <summary>A new tween replaces one of the same kind on the object.</summary>
     static void Launch(GameObject target, string kind, Hashtable args)
     {
-        foreach (var old in target.components.OfType<iTween>().Where(t => t.kind == kind).ToArray())
-        {
-            old.End();
-        }
-
         var tween = target.AddComponent<iTween>();
         tween.kind = kind;
         tween.args = args;
@@ -119,6 +113,12 @@ public class iTween : MonoBehaviour
 
         if (!begun)
         {
+            // A tween that begins replaces the running one of the same kind on the object.
+            foreach (var running in gameObject.components.OfType<iTween>().Where(t => t != this && t.kind == kind && t.begun).ToArray())
+            {
+                running.End();
+            }
+
             begun = true;
             from = Value;
             to = kind == "fade" ? new Vector3(Arg("alpha", 0), 0, 0)
