@@ -97,8 +97,10 @@ public class LevelTests
         Assert.Equal("90", Text("text_gamecash"));
         Assert.Equal("Good Job. Passenger Picked.", Text("text_current"));
         Assert.Equal("PetrolPump1", arrow.target.name);
+        Assert.Equal(-105f, Camera.main.GetComponent<SmoothFollowCSharp>().rotationOffset);
         Do("wait 3");
         Assert.Equal("Now Fuel the taxi.", Text("text_next"));
+        Assert.Equal(0f, Camera.main.GetComponent<SmoothFollowCSharp>().rotationOffset);
 
         var pump = Find("PetrolPump1").transform.FindChild("pumpPoint");
         DriveToStop();
@@ -111,6 +113,8 @@ public class LevelTests
         DriveToStop();
         Assert.Equal("260", Text("text_gamecash"));
         Assert.Equal("Passenger dropped at the shopping mall", Text("text_current"));
+        Assert.Equal("RepairShop1", arrow.target.name);
+        Assert.Equal(180f, arrow.transform.eulerAngles.y, 0);
 
         var shop = Find("RepairShop1").transform;
         DriveToStop();
@@ -168,6 +172,8 @@ public class LevelTests
         Assert.Equal("Level 2", Text("LevelNo"));
         Assert.Equal("Pick up the passenger and drop the passenger to its \ndestination.", Text("text_objective"));
         Assert.Equal(0f, Time.timeScale);
+        Do("click CrossButton", "wait 2");
+        Assert.Equal("4:59", Text("text_gametime"));
     }
 
     [Fact]
