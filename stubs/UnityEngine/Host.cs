@@ -98,13 +98,10 @@ namespace UnityEngine
             Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.now += Time.deltaTime;
-            for (var due = behaviours.Where(b => b.live && !b.started).ToList(); due.Count > 0; due = behaviours.Where(b => b.live && !b.started).ToList())
+            while (behaviours.FirstOrDefault(b => b.live && !b.started) is MonoBehaviour due)
             {
-                foreach (var b in due.Where(b => b.live && !b.started))
-                {
-                    b.started = true;
-                    Call(b, "Start");
-                }
+                due.started = true;
+                Call(due, "Start");
             }
 
             Physics.Step();
@@ -200,8 +197,7 @@ namespace UnityEngine
                 }
                 else if (!on && b.live)
                 {
-                    b.live = false;
-                    routines.RemoveAll(r => r.owner == b);
+                    Suspend(b);
                 }
             }
 
@@ -259,8 +255,14 @@ namespace UnityEngine
 
         static void Sleep(MonoBehaviour b)
         {
-            b.live = false;
+            Suspend(b);
             behaviours.Remove(b);
+        }
+
+        /// <summary>An inactive behaviour gets no messages, and its coroutines stop.</summary>
+        static void Suspend(MonoBehaviour b)
+        {
+            b.live = false;
             routines.RemoveAll(r => r.owner == b);
         }
 
