@@ -5,7 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// The host's part: registers the scenes, loads the one named by the first argument on the
-/// platform named by the second, runs the commands read from standard input and quits at its end.
+/// platform named by the second, runs its first frame, then the commands read from standard input,
+/// and quits at their end.
 /// </summary>
 public static class Program
 {
@@ -19,6 +20,7 @@ public static class Program
         }
 
         Host.Load(args.Length > 0 ? args[0] : "MainMenu");
+        Host.Frame();
         for (string line; (line = Console.ReadLine()) != null;)
         {
             Commands.Run(line);

@@ -42,6 +42,7 @@ public static class Scenes
         modes.CareerModeButton = Button("CareerModeButton", cars.transform, -2, 0).gameObject;
         modes.FreeModeButton = Button("FreeModeButton", cars.transform, 2, 0).gameObject;
         modes.BackButton = Button("BackButton", cars.transform, -6, -4).gameObject;
+        cars.AddComponent<CarSelection>().StartButton = Button("StartButton", cars.transform, 6, -4).gameObject;
         cars.SetActive(false);
 
         switcher.MainMenuScene = menu;

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Drives the taxi by throttle and steer unless it is stopped. The axes are read only while the
-/// Controller object is active, so a step that drives the car itself keeps its own throttle.
+/// Drives the taxi by throttle and steer unless it is stopped or the game is over. The axes are read
+/// only while the Controller object is active, so a step that drives the car itself keeps its own throttle.
 /// </summary>
 public class CarDriving : MonoBehaviour
 {
@@ -27,7 +27,7 @@ public class CarDriving : MonoBehaviour
             steer = Input.GetAxis("Horizontal");
         }
 
-        if (!isStopped)
+        if (!isStopped && !GameConstants.isGameOver)
         {
             transform.Rotate(0, steer * throttle * maxTurn * Time.deltaTime, 0);
             transform.Translate(0, 0, throttle * maxSpeed * Time.deltaTime);

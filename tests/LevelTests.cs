@@ -43,6 +43,16 @@ public class LevelTests
     }
 
     [Fact]
+    public void TimeUpWhileDrivingTowardAStopCompletesNothing()
+    {
+        Start("Game");
+        Do("click CrossButton", "wait 299.5", "axis Vertical 1", "wait 10.6");
+        Assert.True(Shown("caption_failed"));
+        Assert.False(Shown("NextButton"));
+        Assert.Equal(0, PlayerPrefs.GetInt("unlockedlevels", 0));
+    }
+
+    [Fact]
     public void ClockBorrowsAMinuteAtEachZeroAndStandsStillWhilePaused()
     {
         Start("Game");

@@ -142,13 +142,16 @@ public class MenuTests
     }
 
     [Fact]
-    public void CareerStaysOnCarSelectionBackReturnsAndFreeLoadsTheGame()
+    public void CareerStartsATimedLevelFromCarSelectionBackReturnsAndFreeLoadsTheGame()
     {
         Start("MainMenu", setup: () => GameConstants.CurrentGameMode = GameMode.FreeMode);
         Do("click PlayButton", "click CareerModeButton", "wait 0.1");
         Assert.Equal(GameMode.CareerMode, GameConstants.CurrentGameMode);
         Assert.True(Shown("CareerModeButton"));
-        Do("click BackButton", "wait 0.1");
+        Do("click StartButton", "wait 0.1", "click CrossButton", "wait 2");
+        Assert.Equal("4:59", Text("text_gametime"));
+        Start("MainMenu");
+        Do("click PlayButton", "click BackButton", "wait 0.1");
         Assert.True(Shown("PlayButton"));
         Assert.False(Shown("BackButton"));
         Do("click PlayButton", "click FreeModeButton", "wait 0.1");

@@ -12,7 +12,8 @@ static class Play
 {
     static StringWriter output = new StringWriter();
 
-    /// <summary>Loads a scene of the player; setup runs just before the load.</summary>
+    /// <summary>Loads a scene of the player and runs its first frame, as the player does; setup runs
+    /// just before the load.</summary>
     public static void Start(string scene, RuntimePlatform platform = RuntimePlatform.LinuxPlayer, Action setup = null)
     {
         Host.Reset();
@@ -25,6 +26,7 @@ static class Play
         output = new StringWriter();
         Console.SetOut(output);
         Host.Load(scene);
+        Host.Frame();
     }
 
     public static void Do(params string[] commands)
