@@ -111,7 +111,7 @@ public class Game : MonoBehaviour
     public void SetCash(int cash)
     {
         currentCash += cash;
-        text_gamecash.text = GameConstants.totalCash + string.Empty;
+        text_gamecash.text = currentCash + string.Empty;
     }
 
     private void Update()
@@ -179,8 +179,9 @@ public class Game : MonoBehaviour
         var objective = GameObject.Find("Objectives").GetComponent<Objectives>();
         objective.NextLevel();
         GameConstants.isGameOver = true;
-        // Stores the next level index as unlocked. Then it writes cash and saves both together.
-        PlayerPrefs.SetInt("unlockedlevels", GameConstants.levelNo + 1);
+        // Stores the next level index as unlocked, unless more are unlocked already. Then it writes
+        // cash and saves both together.
+        PlayerPrefs.SetInt("unlockedlevels", Mathf.Max(PlayerPrefs.GetInt("unlockedlevels", 0), GameConstants.levelNo + 1));
         PlayerPrefs.SetInt("totalcash", GameConstants.totalCash);
 
         PlayerPrefs.Save();
@@ -281,10 +282,10 @@ public class Game : MonoBehaviour
         GameConstants.Reset();
         GameConstants.levelNo++;
 
-        // Clamps at totalLevels, not totalLevels - 1, so levelNo can equal the count.
+        // Clamps at the last level, totalLevels - 1.
         if (GameConstants.levelNo >= GameConstants.totalLevels)
         {
-            GameConstants.levelNo = GameConstants.totalLevels;
+            GameConstants.levelNo = GameConstants.totalLevels - 1;
         }
 
         gameTimer.reset();

@@ -57,6 +57,7 @@ public class Passenger : MonoBehaviour {
 							OnWalkCompleteEvent(this.gameObject);
 						starWalking = false;
 				}
+					break;
 			}
 		}
 	}

@@ -175,8 +175,9 @@ public class LevelTests
     [Fact]
     public void NextLoadsTheNextLevel()
     {
-        Start("Game");
+        Start("Game", setup: () => PlayerPrefs.SetInt("unlockedlevels", 5));
         DriveLevel();
+        Assert.Equal(5, PlayerPrefs.GetInt("unlockedlevels"));
         Do("wait 1", "click NextButton", "wait 0.1");
         Assert.Equal(1, GameConstants.levelNo);
         Assert.Equal("Level 2", Text("LevelNo"));

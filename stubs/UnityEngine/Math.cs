@@ -162,6 +162,7 @@ namespace UnityEngine
         public const float Deg2Rad = MathF.PI / 180f;
         public const float Rad2Deg = 180f / MathF.PI;
 
+        public static int Max(int a, int b) => Math.Max(a, b);
         public static float Clamp01(float t) => Math.Clamp(t, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float Repeat(float t, float length) => t - MathF.Floor(t / length) * length;
