@@ -360,8 +360,8 @@ public class Game : MonoBehaviour
     /// </summary>
     private Timer CreateTimer(int delay_)
     {
-        var timeObject = (GameObject)Instantiate(GameObject.Find("Timer").gameObject, Vector3.zero, Quaternion.identity);
-        var timer = (Timer)timeObject.GetComponent("Timer");
+        var timerObject = (GameObject)Instantiate(GameObject.Find("Timer").gameObject, Vector3.zero, Quaternion.identity);
+        var timer = (Timer)timerObject.GetComponent("Timer");
         timer.SetTimeDuration(delay_);
         return timer;
     }

@@ -102,9 +102,9 @@ public class GameOverDialog : MonoBehaviour
             // State 1 is time-up. It plays the punch effect and then shrinks the object away after
             // 2 seconds. The dialog itself is shown later by timeoncomplete.
             timeupObject.SetActive(true);
-            var temp = timeupObject.transform.localScale;
+            var scale = timeupObject.transform.localScale;
             timeupObject.transform.eulerAngles = Vector3.zero;
-            iTween.PunchScale(timeupObject, iTween.Hash("x", temp.x, "y", temp.y, "z", 1, "time", 1f));
+            iTween.PunchScale(timeupObject, iTween.Hash("x", scale.x, "y", scale.y, "z", 1, "time", 1f));
             iTween.ScaleTo(timeupObject, iTween.Hash("x", 0, "y", 0, "z", 1, "time", 0.6f, "delay", 2, "easetype", iTween.EaseType.easeInBack));
         }
         else

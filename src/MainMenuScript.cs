@@ -416,9 +416,9 @@ public class MainMenuScript : MonoBehaviour {
 
     public void SendFeedbackMail()
     {
-        AndroidJavaClass jc = new AndroidJavaClass("com.oas.emailcompose.EmailActivity");
+        AndroidJavaClass emailClass = new AndroidJavaClass("com.oas.emailcompose.EmailActivity");
         AndroidJavaObject emailClassObject ;
-        emailClassObject = jc.CallStatic<AndroidJavaObject>("instance");
+        emailClassObject = emailClass.CallStatic<AndroidJavaObject>("instance");
         // Arguments go in this order: subject, package name, version, recipient.
         emailClassObject.Call("sendEmail",AdNetworkID_Android.EMAIL_SUBJECT,AdNetworkID_Android.PACKAGE_NAME,AdNetworkID_Android.EMAIL_VERSION,AdNetworkID_Android.EMAIL_ID);
     }

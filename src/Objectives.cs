@@ -43,8 +43,8 @@ public class Objectives : MonoBehaviour {
         levelsArray = new ArrayList();
 		// Each child transform is one level, in hierarchy order. Child i is the level shown when
 		// levelNo is i.
-		for(int parent = 0 ; parent < transform.childCount;parent++){
-			levelsArray.Add(transform.GetChild(parent));
+		for(int i = 0 ; i < transform.childCount;i++){
+			levelsArray.Add(transform.GetChild(i));
 		}
 
 		// Fixed at 15 entries to match the titles, so levelNo must stay within 0 to 14.

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Passenger : MonoBehaviour {
 	public event System.Action<GameObject> OnWalkCompleteEvent;
-	private bool starWalking;
+	private bool isWalking;
 	private bool isDropped;
 	private GameObject target;
 	// Use this for initialization
@@ -12,7 +12,7 @@ public class Passenger : MonoBehaviour {
 	
 	public void Walk(GameObject target_)
 	{
-		starWalking=true;
+		isWalking=true;
 		animation.Play("Walk");
 		target = target_;
 	}
@@ -32,7 +32,7 @@ public class Passenger : MonoBehaviour {
 			// relies on being destroyed by its owner.
 			transform.Translate(0,0,0.04f);
 		}
-		if(starWalking){
+		if(isWalking){
 			// The ray starts 2.5 units above the passenger's origin and reaches 20 units ahead, so
 			// only a car tagged CarCollider inside that range moves them.
 			Vector3 originPoint = new Vector3(transform.position.x,transform.position.y+2.5f,transform.position.z);
@@ -55,7 +55,7 @@ public class Passenger : MonoBehaviour {
 					else{
 						if(OnWalkCompleteEvent!=null)
 							OnWalkCompleteEvent(this.gameObject);
-						starWalking = false;
+						isWalking = false;
 				}
 					break;
 			}

@@ -25,13 +25,13 @@ public class PickPoint : MonoBehaviour {
 	private string nextObjectiveText;
 	private string currentObjectiveText;
 	private MissionStatDialog missionDialog;
-	private Transform previusPoint;
+	private Transform previousPoint;
 
 	// Use this for initialization
 	void Start () {
 		blackBg = GameObject.Find ("Black");
 		missionDialog = GameObject.Find("MissionStatDialog").GetComponent<MissionStatDialog>();
-		missionDialog.OnCompleteEvent += OnLevelCompleteEventListner;
+		missionDialog.OnCompleteEvent += OnLevelCompleteEventListener;
 		missionDialog.SetActive(false);
 		iTween.FadeTo(blackBg,iTween.Hash("time", 0, "alpha",0));
 		petrolPumps = GameObject.Find("PetrolPumps").transform;
@@ -81,8 +81,8 @@ public class PickPoint : MonoBehaviour {
 		
 	}
 	
-	public void NextPoint(Transform previousPoint_,int tagg){
-		previusPoint = previousPoint_;
+	public void NextPoint(Transform previousPoint_,int tagging){
+		previousPoint = previousPoint_;
 		// The last mission value takes the else branch. With 3 values, indices 0 and 1 show the
 		// next objective and index 2 completes the mission.
 		if(pointIndex < objectiveScript.GetMissionValues().Length-1){
@@ -98,7 +98,7 @@ public class PickPoint : MonoBehaviour {
 		}
 		// Marking the point checked makes the reselection loop below skip it.
 		previousPoint_.GetComponent<BasePoint>().isChecked=true;
-		if(tagg==1){
+		if(tagging==1){
 			currentObjectiveText = "Good Job. Passenger Picked.";
 			pickPointCount=0;
 			((Game)car.gameObject.GetComponent(typeof(Game))).SetCash(90);
@@ -116,7 +116,7 @@ public class PickPoint : MonoBehaviour {
 			}
 			
 			
-		}else if(tagg ==2){
+		}else if(tagging ==2){
 			currentObjectiveText = "Well Done. Passenger Dropped at destination.";
 			((Game)car.gameObject.GetComponent(typeof(Game))).SetCash(90);
 			dropPointCount=0;
@@ -140,7 +140,7 @@ public class PickPoint : MonoBehaviour {
 				StartCoroutine(EndDropPassengerCoroutine(3f));
 				
 			}
-		}else if (tagg ==3){
+		}else if (tagging ==3){
 			currentObjectiveText = " Fuel Re-Filled";
 			((Game)car.gameObject.GetComponent(typeof(Game))).SetCash(60);
 			car.PauseCar();
@@ -149,10 +149,10 @@ public class PickPoint : MonoBehaviour {
 
 			// Only children named pumpPoint are candidates. Random.Range with ints excludes its
 			// upper bound, so any index can be picked, and an empty list makes the index fail.
-			ArrayList array = new ArrayList();
+			ArrayList pumpPoints = new ArrayList();
 			for(int i=0;i<c;i++){
 				if(previousPoint_.GetChild(i).name == "pumpPoint"){
-					array.Add(previousPoint_.GetChild(i).gameObject);
+					pumpPoints.Add(previousPoint_.GetChild(i).gameObject);
 				}
 			}
 			Transform parent = previousPoint_.transform.parent;
@@ -166,8 +166,8 @@ public class PickPoint : MonoBehaviour {
 
 			// The screen fades to black over 0.5 seconds, then iTween calls the named method on
 			// this object with the chosen pump, which is why oncompletetarget is set.
-			iTween.FadeTo(blackBg,iTween.Hash("time", 0.5f, "alpha",1,"oncomplete","AdjustCarPositionOnPetrolPump","oncompleteparams",array[UnityEngine.Random.Range(0,array.Count)],"oncompletetarget",this.gameObject));
-		}else if(tagg==4){
+			iTween.FadeTo(blackBg,iTween.Hash("time", 0.5f, "alpha",1,"oncomplete","AdjustCarPositionOnPetrolPump","oncompleteparams",pumpPoints[UnityEngine.Random.Range(0,pumpPoints.Count)],"oncompletetarget",this.gameObject));
+		}else if(tagging==4){
 			currentObjectiveText= "Taxi Repaired";
 			((Game)car.gameObject.GetComponent(typeof(Game))).SetCash(200);
 			Controllers.SetActive(false);
@@ -193,10 +193,10 @@ public class PickPoint : MonoBehaviour {
 			}
 			parent.gameObject.SetActive(false);
 
-		}else if(tagg==5||tagg==6){
+		}else if(tagging==5||tagging==6){
 			//shopping-5 or Hospital-6
 			currentObjectiveText = "Passenger dropped at the Hospital";
-			if(tagg ==5){
+			if(tagging ==5){
 			currentObjectiveText= "Passenger dropped at the shopping mall";
 			}
 			((Game)car.gameObject.GetComponent(typeof(Game))).SetCash(110);
@@ -278,21 +278,21 @@ public class PickPoint : MonoBehaviour {
 	/// <summary>
 	/// Runs when the mission dialog closes. It hides the stop just reached and gives back control.
 	/// </summary>
-	public void OnLevelCompleteEventListner(GameObject sender) {
-		if(previusPoint!=null)
+	public void OnLevelCompleteEventListener(GameObject sender) {
+		if(previousPoint!=null)
 		{
 
-			previusPoint.gameObject.SetActive(false);
+			previousPoint.gameObject.SetActive(false);
 
-			BasePoint script = (BasePoint)previusPoint.GetComponent(typeof(BasePoint));
+			BasePoint script = (BasePoint)previousPoint.GetComponent(typeof(BasePoint));
 
 			// For tags above 2 the stop's group siblings are re-enabled.
 			if(script.GetTagging()>2)
 			{
-				Transform child = previusPoint.transform.parent;
-				int c = child.childCount;
+				Transform parent = previousPoint.transform.parent;
+				int c = parent.childCount;
 				for(int i=0;i<c;i++){
-					child.GetChild(i).gameObject.SetActive(true);
+					parent.GetChild(i).gameObject.SetActive(true);
 				}
 			}
 		}
