@@ -75,7 +75,7 @@ public class DialogButton : MonoBehaviour
 
         oldPosition = transform.position;
         oldScale = transform.localScale;
-        render = (SpriteRenderer)gameObject.GetComponent<SpriteRenderer>().renderer;
+        render = GetComponent<SpriteRenderer>();
     }
 
     public void Reset()

@@ -132,7 +132,7 @@ public class Game : MonoBehaviour
                         Controllers.SetActive(false);
 
                         GameConstants.isGameOver = true;
-                        gameoverDialog.time.text = text_gametime.text + string.Empty;
+                        gameoverDialog.time.text = text_gametime.text;
                         gameoverDialog.cash.text = currentCash + string.Empty;
                         gameoverDialog.ShowLevelFailed(1, gameObject);
                         // Shows the failed caption and dialog 3 seconds later, after the time-up
@@ -154,8 +154,7 @@ public class Game : MonoBehaviour
     public void CalculateTime()
     {
         seconds = gameTimer.GetElapsedTime();
-        var tempSecs = ss - seconds;
-        if (tempSecs == 0)
+        if (ss - seconds == 0)
         {
             if (mm > 0)
             {
@@ -187,7 +186,7 @@ public class Game : MonoBehaviour
         PlayerPrefs.Save();
         gameoverDialog.ShowLevelSuccess();
 
-        gameoverDialog.time.text = text_gametime.text + string.Empty;
+        gameoverDialog.time.text = text_gametime.text;
         gameoverDialog.cash.text = currentCash + string.Empty;
 
         gameoverDialog.total_cash.text = GameConstants.totalCash + string.Empty;
@@ -212,7 +211,7 @@ public class Game : MonoBehaviour
 
     public void MissionFailed()
     {
-        gameoverDialog.time.text = text_gametime.text + string.Empty;
+        gameoverDialog.time.text = text_gametime.text;
         gameoverDialog.cash.text = currentCash + string.Empty;
 
         currentCash = 0;
@@ -360,7 +359,7 @@ public class Game : MonoBehaviour
     /// </summary>
     private Timer CreateTimer(int delay_)
     {
-        var timerObject = (GameObject)Instantiate(GameObject.Find("Timer").gameObject, Vector3.zero, Quaternion.identity);
+        var timerObject = (GameObject)Instantiate(GameObject.Find("Timer"), Vector3.zero, Quaternion.identity);
         var timer = (Timer)timerObject.GetComponent("Timer");
         timer.SetTimeDuration(delay_);
         return timer;

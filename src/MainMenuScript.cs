@@ -304,7 +304,7 @@ public class MainMenuScript : MonoBehaviour {
             int l = buttons.Length;
             for (int i = 0; i < l; i++)
             {
-                DialogButton but = buttons[i].gameObject.GetComponent<DialogButton>();
+                DialogButton but = buttons[i].GetComponent<DialogButton>();
                 but.SetActive(false);
             }
         }
@@ -319,7 +319,7 @@ public class MainMenuScript : MonoBehaviour {
         lockedMissionDialog.SetActive(false);
         for (int i = 0; i < l; i++)
         {
-            DialogButton but = buttons[i].gameObject.GetComponent<DialogButton>();
+            DialogButton but = buttons[i].GetComponent<DialogButton>();
             but.SetActive(true);
         }
     }
@@ -345,7 +345,7 @@ public class MainMenuScript : MonoBehaviour {
 		// The back key is handled only on Android and only while this menu object is active. Both
 		// branches show the exit dialog. The interstitial is added only when online with ads
 		// enabled.
-		if (Input.GetKeyUp (KeyCode.Escape) &&  Application.platform == RuntimePlatform.Android && this.transform.gameObject.activeSelf) 
+		if (Input.GetKeyUp (KeyCode.Escape) &&  Application.platform == RuntimePlatform.Android && gameObject.activeSelf) 
 		{
             if (Utils.isInternetConnected())
             {
@@ -417,8 +417,7 @@ public class MainMenuScript : MonoBehaviour {
     public void SendFeedbackMail()
     {
         AndroidJavaClass emailClass = new AndroidJavaClass("com.oas.emailcompose.EmailActivity");
-        AndroidJavaObject emailClassObject ;
-        emailClassObject = emailClass.CallStatic<AndroidJavaObject>("instance");
+        AndroidJavaObject emailClassObject = emailClass.CallStatic<AndroidJavaObject>("instance");
         // Arguments go in this order: subject, package name, version, recipient.
         emailClassObject.Call("sendEmail",AdNetworkID_Android.EMAIL_SUBJECT,AdNetworkID_Android.PACKAGE_NAME,AdNetworkID_Android.EMAIL_VERSION,AdNetworkID_Android.EMAIL_ID);
     }

@@ -44,7 +44,7 @@ public class MissionStatDialog : MonoBehaviour
         objectiveAudioSource.maxDistance = 10000f;
 
         // The tick is found by name across the whole scene, not as a child of this dialog.
-        TickSprite = GameObject.Find("ObjectiveTick").gameObject;
+        TickSprite = GameObject.Find("ObjectiveTick");
 
         CurrentObjectiveSprite = transform.FindChild("CurrentObjectiveSprite").gameObject;
         NextObjectiveSprite = transform.FindChild("NextObjectiveSprite").gameObject;

@@ -38,8 +38,7 @@ public class Passenger : MonoBehaviour {
 			Vector3 originPoint = new Vector3(transform.position.x,transform.position.y+2.5f,transform.position.z);
 			if(target!=null)
 			transform.LookAt(target.transform);
-			RaycastHit[] hits;
-			hits = Physics.RaycastAll(originPoint,transform.TransformDirection(Vector3.forward),20);
+			RaycastHit[] hits = Physics.RaycastAll(originPoint,transform.TransformDirection(Vector3.forward),20);
 			Debug.DrawRay(originPoint,transform.TransformDirection(Vector3.forward)*20);
 			for(int i=0;i<hits.Length;i++){
 				RaycastHit hit = hits[i];

@@ -130,7 +130,7 @@ public class PickPoint : MonoBehaviour {
 			
 				animations[i].transform.parent = car.transform;
 				animations[i].transform.position = car.transform.position;
-				animations[i].transform.rotation = previousPoint_.transform.rotation;
+				animations[i].transform.rotation = previousPoint_.rotation;
 				animations[i].gameObject.SetActive(true);
 				animations[i].Play("Drop");
 				animations[i].transform.Translate(0,0,10f);
@@ -155,7 +155,7 @@ public class PickPoint : MonoBehaviour {
 					pumpPoints.Add(previousPoint_.GetChild(i).gameObject);
 				}
 			}
-			Transform parent = previousPoint_.transform.parent;
+			Transform parent = previousPoint_.parent;
 			
 			c = parent.childCount;
 			for(int i=0;i<c;i++){
@@ -176,17 +176,16 @@ public class PickPoint : MonoBehaviour {
 			Camera.main.GetComponent<SmoothFollowCSharp>().height =16f;
 			Camera.main.GetComponent<SmoothFollowCSharp>().rotationOffset = -200;
 			Camera.main.GetComponent<SmoothFollowCSharp>().distance = 25;
-			int c = previousPoint_.childCount;
 			// The car is snapped to the point's x and z, keeping its height, and driven at 0.6
 			// throttle. After 1.5 seconds it is stopped, and 2 seconds later it resumes.
-			car.transform.position = new Vector3(previousPoint_.transform.position.x,car.transform.position.y,previousPoint_.transform.position.z);;
-			car.transform.rotation = previousPoint_.transform.rotation;;
+			car.transform.position = new Vector3(previousPoint_.position.x,car.transform.position.y,previousPoint_.position.z);
+			car.transform.rotation = previousPoint_.rotation;
 			car.steer =0f;
 			car.throttle = 0.6f;
 			StartCoroutine(StopCarInServiceStation(1.5f));
-			Transform parent = previousPoint_.transform.parent;
+			Transform parent = previousPoint_.parent;
 
-			c = parent.childCount;
+			int c = parent.childCount;
 			for(int i=0;i<c;i++){
 				parent.GetChild(i).gameObject.SetActive(true);
 						
@@ -211,7 +210,7 @@ public class PickPoint : MonoBehaviour {
 			if(animations[i]!=null){
 				animations[i].transform.parent = car.transform;
 				animations[i].transform.position = car.transform.position;
-				animations[i].transform.rotation = previousPoint_.transform.rotation;
+				animations[i].transform.rotation = previousPoint_.rotation;
 				animations[i].gameObject.SetActive(true);
 				animations[i].Play("Drop");
 				animations[i].transform.Translate(0,0,10f);
@@ -222,7 +221,7 @@ public class PickPoint : MonoBehaviour {
 				
 			}
 			
-			Transform parent = previousPoint_.transform.parent;
+			Transform parent = previousPoint_.parent;
 			
 			int c = parent.childCount;
 			for(int i=0;i<c;i++){
@@ -289,7 +288,7 @@ public class PickPoint : MonoBehaviour {
 			// For tags above 2 the stop's group siblings are re-enabled.
 			if(script.GetTagging()>2)
 			{
-				Transform parent = previousPoint.transform.parent;
+				Transform parent = previousPoint.parent;
 				int c = parent.childCount;
 				for(int i=0;i<c;i++){
 					parent.GetChild(i).gameObject.SetActive(true);
@@ -317,7 +316,7 @@ public class PickPoint : MonoBehaviour {
 		yield return new WaitForSeconds(time);
 		Arrow.SetActive(false);
 		car.isStopped = true;
-		previousPoint.gameObject.SetActive(false);
+		previousPoint.SetActive(false);
 		if(Controllers==null)
 			Controllers = GameObject.Find("Controller");
 		Controllers.SetActive(false);
