@@ -47,8 +47,8 @@ public class Objectives : MonoBehaviour {
 			levelsArray.Add(transform.GetChild(i));
 		}
 
-		// Fixed at 15 entries to match the titles, so levelNo must stay within 0 to 14.
-		missionArray = new MissionLevels[15] ; 
+		// One entry per level, matching the titles, so levelNo must stay within 0 to totalLevels - 1.
+		missionArray = new MissionLevels[GameConstants.totalLevels] ; 
 		
 		for(int i = 0 ; i < missionArray.Length ; i ++){
 			missionArray[i] = new MissionLevels();
