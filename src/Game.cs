@@ -357,11 +357,11 @@ public class Game : MonoBehaviour
     /// Clones the scene object named "Timer" and sets its duration. The original object is left
     /// untouched.
     /// </summary>
-    private Timer CreateTimer(int delay_)
+    private Timer CreateTimer(int duration)
     {
         var timerObject = (GameObject)Instantiate(GameObject.Find("Timer"), Vector3.zero, Quaternion.identity);
         var timer = (Timer)timerObject.GetComponent("Timer");
-        timer.SetTimeDuration(delay_);
+        timer.SetTimeDuration(duration);
         return timer;
     }
 }
